@@ -228,6 +228,7 @@ public class UIMainFactory : BaseView
         GameController._instance.AddEventTrigger(transform.Find("UITop/TopPanle/Button_Setting"), EventTriggerType.PointerClick, OnSettingBtn);
         _collectBtn.onClick.AddListener(OnCollectBtn);
         _LevelUpBtn.onClick.AddListener(OnlevelUpBtn);
+        _buttonLevelMode.onClick.AddListener(OnLevelMode);
 
         _mScheduler = GameController._instance.mLogicScheduler;
         _collectLevel.text = "LEVEL " + _currentLevel; 
@@ -399,7 +400,7 @@ public class UIMainFactory : BaseView
         }
 
         //警报提示
-        if (GameController._instance._mapRoot.MfactoryFlowState != MASTER_FACTORY_FLOW_STATE.MASTERFACTORY_FLOWSTATE_WORK)
+        if (GameController._instance._mapRoot.MfactoryFlowState != FactoryFlowState.NormalFlow)
         {
             AlarmTips.color = alarmColor;
         }

@@ -86,6 +86,7 @@ public class GameController : MonoBehaviour
     }
     void LoadDB()
     {
+        SDKSupervisorDemo._ins._dBManager.StartLoading();
     }
 
     /// <summary>
