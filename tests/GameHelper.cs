@@ -54,4 +54,19 @@ public static class GameHelper
         PlayHost.Boot();
         return prefsFile;
     }
+
+    /// <summary>A saved player who has done the guidance and unlocked the first vehicle, started again.</summary>
+    public static string ReturningPlayer()
+    {
+        string prefs = Boot();
+        GameDataUtils.IsinGuidance = false;
+        GameController._instance._mapRoot.BuyOrUpgrateItemBall(0);
+        PlayHost.Run("pause");
+        return Boot(prefs);
+    }
+
+    public static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+    }
 }

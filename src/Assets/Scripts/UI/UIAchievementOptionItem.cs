@@ -50,7 +50,7 @@ public class UIAchievementOptionItem : BaseCell<AchievementOptionData>
         }
         else
         {
-            _progress.text = NumString(CurrentValue(item._StrID)) + "/" + NumString(target) + (string.IsNullOrEmpty(item._unitStr) ? string.Empty : item._unitStr);
+            _progress.text = NumString(CurrentValue(item._StrID)) + "/" + NumString(target) + (string.IsNullOrEmpty(item._unitStr) ? string.Empty : " " + item._unitStr);
         }
         _gatherBtn.gameObject.SetActive(item.canGather);
         _gatherText.text = GameDataUtils.GetUnitLanguageStr("Gather");
