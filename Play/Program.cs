@@ -183,7 +183,7 @@ public static class PlayHost
                 sb.AppendLine(PathOf(text.transform) + ": " + text.text);
             }
         }
-        return sb.ToString().TrimEnd();
+        return sb.Length == 0 ? path + ": active, no text" : sb.ToString().TrimEnd();
     }
 
     static string PathOf(Transform t)
