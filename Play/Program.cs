@@ -114,7 +114,12 @@ public static class PlayHost
         {
             return string.Empty;
         }
-        string arg = words.Length > 1 ? words[1] : null;
+        // 路径里可以有空格（如 "Scroll View"）：命令后面的部分都是路径，hold 的最后一个词是秒数
+        string arg = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : null;
+        if (words[0] == "hold" && words.Length > 2)
+        {
+            arg = arg.Substring(0, arg.Length - words[words.Length - 1].Length).Trim();
+        }
         switch (words[0])
         {
             case "tap":
@@ -131,7 +136,7 @@ public static class PlayHost
                     Engine.RunFrames(1);
                     return "tapped " + arg;
                 }
-                float seconds = words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 1f;
+                float seconds = words.Length > 2 ? float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture) : 1f;
                 EventSystem.PointerDown(target);
                 Engine.RunSeconds(seconds);
                 EventSystem.PointerUp(target);
