@@ -27,6 +27,11 @@ public static class PlayHost
             {
                 NewChild(list, "BuffView" + i).AddComponent<UI_BuffView>();
             }
+            // 预制体里一开始隐藏的部分：随机buff图标、等级模式栏、仪表盘的第二个窗口
+            foreach (string hidden in new[] { "RandomEventSP", "UITop/UILevelUp", "Dashboard/Window2" })
+            {
+                prefab.transform.Find(hidden).gameObject.SetActive(false);
+            }
         });
         Resources.RegisterPrefab("Prefabs/UI/UI_Setting", prefab =>
         {

@@ -676,7 +676,7 @@ public class MapRoot : MonoBehaviour
         }
 
         GameController._instance.mLogicScheduler.UnSchedule("WaitForOneSecond");
-        if (!_option.isMAX && !JudgeBallPrice(indexItemID) && vedioTimer == 0)
+        if (!GameDataUtils._PartsOptionData[indexItemID].isMAX && !JudgeBallPrice(indexItemID) && vedioTimer == 0)
         {
             if (cEventObj.partIndex != -1)
             {
