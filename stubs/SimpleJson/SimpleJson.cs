@@ -75,11 +75,10 @@ namespace SimpleJson
 
     public static class SimpleJson
     {
-        public static T DeserializeObject<T>(string json) { return (T)DeserializeObject(json); }
-        public static object DeserializeObject(string json)
+        public static T DeserializeObject<T>(string json)
         {
             using var doc = JsonDocument.Parse(json);
-            return Convert(doc.RootElement);
+            return (T)Convert(doc.RootElement);
         }
         static object Convert(JsonElement e)
         {
@@ -101,7 +100,7 @@ namespace SimpleJson
             }
         }
 
-        public static string SerializeObject(object value) { var sb = new StringBuilder(); Write(sb, value); return sb.ToString(); }
+        internal static string SerializeObject(object value) { var sb = new StringBuilder(); Write(sb, value); return sb.ToString(); }
         static void Write(StringBuilder sb, object v)
         {
             var inv = CultureInfo.InvariantCulture;

@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine): assets (Sprite, Material, Shader, AudioClip) and the built-in components the
+// Stand-in for the Unity engine (UnityEngine): assets (Sprite, Material, Shader) and the built-in components the
 // game touches (Animation, Animator, Rigidbody2D, AudioSource, AudioListener). Nothing is rendered, simulated or heard:
-// plays are recorded, physics values are held.
+// physics values are held.
 namespace UnityEngine
 {
     public class Sprite : Object { }
-    public class AudioClip : Object { }
 
     public class Shader : Object
     {
@@ -13,29 +12,19 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source) { shader = source.shader; name = source.name; }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
     }
 
-    public class Animation : Behaviour
+    public class Animation : Component
     {
-        public string LastPlayed { get; private set; } // stand-in: the last clip asked for ("" for the default clip)
-        public int PlayCount { get; private set; }
         public bool isPlaying { get { return false; } }
-        public bool playAutomatically = true;
-        public bool Play() { return Play(""); }
-        public bool Play(string animation) { LastPlayed = animation; PlayCount++; return true; }
-        public void Stop() { }
+        public bool Play() { return true; }
+        public bool Play(string animation) { return true; }
     }
 
-    public class Animator : Behaviour
+    public class Animator : Component
     {
-        public string LastState { get; private set; } // stand-in: the last state asked for
-        public float speed = 1f;
-        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
-        public void Play(string stateName, int layer, float normalizedTime) { LastState = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
     public class Rigidbody2D : Component
@@ -44,21 +33,10 @@ namespace UnityEngine
         public float gravityScale = 1f;
     }
 
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public float volume = 1f;
-        public bool mute, loop;
-        public bool isPlaying { get { return false; } }
-        public void Play() { }
-        public void Stop() { }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-    }
+    public class AudioSource : Component { }
 
-    public class AudioListener : Behaviour
+    public static class AudioListener
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 }

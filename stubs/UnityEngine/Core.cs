@@ -15,7 +15,6 @@ namespace UnityEngine
         public virtual string name { get { return _name; } set { _name = value ?? ""; } }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public static bool operator ==(Object a, Object b)
         {
             bool an = IsNull(a), bn = IsNull(b);
@@ -26,45 +25,29 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Object o ? this == o : (other == null && IsNull(this)); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
-        public int GetInstanceID() { return GetHashCode(); }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, (Transform)null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return Instantiate(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T t = Instantiate(original, parent);
-            Transform tr = t is GameObject g ? g.transform : (t as Component)?.transform;
-            if (tr != null) { tr.position = position; tr.rotation = rotation; }
-            return t;
-        }
         // Deep copy of the object tree (same names, active flags, local transform values and component types);
         // a Resources prefab is rebuilt by its registered builder instead. The copy's root is named "<name>(Clone)".
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo == null) throw new ArgumentException("Instantiate: only GameObjects and Components are supported by the stand-in");
             GameObject copy;
-            if (srcGo._prefabPath != null && Resources.HasBuilder(srcGo._prefabPath))
+            if (original._prefabPath != null && Resources.HasBuilder(original._prefabPath))
             {
-                copy = new GameObject(srcGo.name) { _hold = true };
-                Resources.Build(srcGo._prefabPath, copy);
+                copy = new GameObject(original.name) { _hold = true };
+                Resources.Build(original._prefabPath, copy);
             }
             else
             {
-                copy = CloneTree(srcGo, null);
+                copy = CloneTree(original, null);
                 copy._hold = true;
-                copy.transform._localPos = srcGo.transform._localPos;
+                copy.transform._localPos = original.transform._localPos;
             }
-            copy.name = srcGo.name + "(Clone)";
-            if (parent != null) copy.transform.SetParent(parent, false);
+            copy.name = original.name + "(Clone)";
             copy._hold = false;
             Engine._version++;
             if (copy.activeInHierarchy) Engine.Activate(copy);
-            if (original is GameObject) return copy as T;
-            int idx = srcGo._comps.IndexOf(original as Component);
-            return (idx >= 0 && idx < copy._comps.Count ? copy._comps[idx] : copy.GetComponentNoAdd(original.GetType())) as T;
+            return copy;
         }
 
         static GameObject CloneTree(GameObject src, Transform parent)
@@ -86,18 +69,8 @@ namespace UnityEngine
         }
 
         // Like Unity: destruction happens at the end of the current frame (at once outside a frame).
-        public static void Destroy(Object obj) { Engine.Destroy(obj, false); }
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, false); }
-        public static void DestroyImmediate(Object obj) { Engine.Destroy(obj, true); }
+        public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { } // nothing is ever unloaded
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var res = new List<T>();
-            foreach (var r in Engine.Roots)
-                foreach (var c in r.GetComponentsInChildren<Component>(false)) if (c is T t) res.Add(t);
-            return res.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -109,21 +82,18 @@ namespace UnityEngine
         internal string _prefabPath;
         private readonly RectTransform _transform;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             _transform = new RectTransform { _go = this };
             _comps.Add(_transform);
             Engine._roots.Add(this);
             Engine._version++;
-            foreach (var t in components) AddComponent(t);
         }
 
         public Transform transform { get { return _transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return _activeSelf; } }
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get
             {
@@ -132,8 +102,6 @@ namespace UnityEngine
                 return p == null ? !_hold : p.gameObject.activeInHierarchy;
             }
         }
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public void SetActive(bool value)
         {
@@ -147,14 +115,11 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+            if (type.IsAbstract)
                 throw new ArgumentException("AddComponent: not a concrete Component type: " + type);
             if (typeof(Transform).IsAssignableFrom(type)) return _transform;
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (rt != null && GetComponentNoAdd(rt) == null && !rt.IsAbstract) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(type, true);
             c._go = this;
             _comps.Add(c);
@@ -175,16 +140,14 @@ namespace UnityEngine
         }
 
         // Stand-in: the prefab content is missing, so a concrete T is added when the object has none.
-        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(Type type)
+        public T GetComponent<T>()
         {
+            var type = typeof(T);
             var c = GetComponentNoAdd(type);
-            if (c == null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters)
+            if (c == null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 c = AddComponent(type);
-            return c;
+            return (T)(object)c;
         }
-        public T[] GetComponents<T>() { return _comps.Where(c => !c._destroyed).OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var res = new List<T>();
@@ -196,17 +159,6 @@ namespace UnityEngine
             if (g._destroyed || (!inactive && !g.activeInHierarchy)) return;
             foreach (var c in g._comps) if (!c._destroyed && c is T t) res.Add(t);
             foreach (var ch in g._transform._children.ToArray()) Collect(ch.gameObject, inactive, res);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; t != null; t = t._parent)
-                foreach (var c in t.gameObject._comps) if (!c._destroyed && c is T r) return r;
-            return default(T);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var mb in GetComponents<MonoBehaviour>()) Engine.Send(mb, methodName, value == null ? new object[0] : new[] { value });
         }
 
         // Host helper: active objects only; "A/B/C" is a path from a root, a plain name is searched everywhere; never creates.
@@ -252,49 +204,20 @@ namespace UnityEngine
         public GameObject gameObject { get { return _go; } }
         public Transform transform { get { return _go.transform; } }
         public override string name { get { return _go.name; } set { _go.name = value; } }
-        public string tag { get { return _go.tag; } set { _go.tag = value; } }
         public T GetComponent<T>() { return _go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _go.GetComponent(type); }
-        public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return _go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return _go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { _go.SendMessage(methodName, value); }
     }
 
-    public class Behaviour : Component
-    {
-        private bool _enabled = true;
-        public bool enabled
-        {
-            get { return _enabled; }
-            set
-            {
-                if (_enabled == value) return;
-                _enabled = value;
-                if (this is MonoBehaviour mb && mb._awake && gameObject.activeInHierarchy)
-                {
-                    if (value) Engine.Enable(mb); else Engine.Disable(mb);
-                }
-            }
-        }
-        public bool isActiveAndEnabled { get { return _enabled && _go != null && _go.activeInHierarchy; } }
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool _awake, _onEnabled, _started;
         internal Action _update, _lateUpdate;
         internal bool _resolved;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutine(this, null, null); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -302,14 +225,10 @@ namespace UnityEngine
         internal Quaternion _localRot = Quaternion.identity;
         internal Vector3 _localScale = Vector3.one;
 
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
-        public int childCount { get { return _children.Count; } }
-        public Transform GetChild(int index) { return _children[index]; }
-        public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
+        public Transform parent { get { return _parent; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        internal void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent) return;
             for (var a = p; a != null; a = a._parent) if (a == this) throw new InvalidOperationException("SetParent: cycle");
@@ -325,17 +244,6 @@ namespace UnityEngine
             if (!was && now) Engine.Activate(g);
             else if (was && !now) Engine.Deactivate(g);
         }
-        public void SetAsLastSibling() { if (_parent != null) { _parent._children.Remove(this); _parent._children.Add(this); Engine._version++; } }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent == null) return;
-            _parent._children.Remove(this);
-            _parent._children.Insert(Math.Max(0, Math.Min(index, _parent._children.Count)), this);
-            Engine._version++;
-        }
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
         // Stand-in: the prefab content is missing, so every missing child on the path is created (active).
         public Transform Find(string path)
@@ -354,7 +262,6 @@ namespace UnityEngine
             }
             return cur;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         // No rotation/scale math: world position = parent's world position + localPosition.
         public Vector3 localPosition { get { return _localPos; } set { _localPos = value; } }
@@ -364,72 +271,23 @@ namespace UnityEngine
             set { _localPos = _parent == null ? value : value - _parent.position; }
         }
         public Quaternion localRotation { get { return _localRot; } set { _localRot = value; } }
-        public Quaternion rotation
-        {
-            get { return _parent == null ? _localRot : _parent.rotation * _localRot; }
-            set { _localRot = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-        }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return _localRot.eulerAngles; } set { _localRot = Quaternion.Euler(value); } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-        public Vector3 lossyScale
-        {
-            get { var s = _localScale; for (var p = _parent; p != null; p = p._parent) s = Vector3.Scale(s, p._localScale); return s; }
-        }
-        public void Translate(Vector3 translation) { position = position + translation; }
     }
 
     public sealed class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get { return new Vector2(_localPos.x, _localPos.y); } set { _localPos = new Vector3(value.x, value.y, _localPos.z); } }
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { } // stand-in: resumes next frame, like yield return null
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float _seconds;
-        public WaitForSeconds(float seconds) { _seconds = seconds; }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float _until;
-        public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < _until; } }
-    }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _p;
-        public WaitUntil(Func<bool> predicate) { _p = predicate; }
-        public override bool keepWaiting { get { return !_p(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _p;
-        public WaitWhile(Func<bool> predicate) { _p = predicate; }
-        public override bool keepWaiting { get { return _p(); } }
-    }
+    public sealed class WaitForEndOfFrame { } // stand-in: resumes next frame, like yield return null
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _root;
-        internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal IEnumerator _routine;
         internal bool _done;
         internal int _lastFrame = -1;
-        internal float _waitUntil = float.MinValue;
-        internal Coroutine _waitCo;
-        internal AsyncOperation _waitOp;
     }
 
     // Host-facing frame loop of the stand-in.
@@ -455,8 +313,6 @@ namespace UnityEngine
             try
             {
                 Time.frameCount++;
-                Time.time += Time.deltaTime;
-                Time.unscaledTime += Time.unscaledDeltaTime;
                 SceneManagement.SceneManager.StepAsync();
                 if (_cachedVersion != _version)
                 {
@@ -479,7 +335,7 @@ namespace UnityEngine
         }
 
         // The cached list holds only behaviours active in the hierarchy: while no tree changed since, that check is skipped.
-        static bool Live(MonoBehaviour mb) { return !mb._destroyed && mb._awake && mb.enabled && (_cachedVersion == _version || mb.gameObject.activeInHierarchy); }
+        static bool Live(MonoBehaviour mb) { return !mb._destroyed && mb._awake && (_cachedVersion == _version || mb.gameObject.activeInHierarchy); }
 
         public static void Broadcast(string message, params object[] args)
         {
@@ -488,7 +344,7 @@ namespace UnityEngine
                     if (mb._awake && !mb._destroyed) Send(mb, message, args ?? new object[0]);
         }
 
-        // Forgets every object, coroutine, pending scene load and tween; frame count and clock back to 0.
+        // Forgets every object, coroutine, pending scene load and tween; frame count back to 0.
         public static void Reset()
         {
             foreach (var r in _roots.ToArray()) MarkDestroyed(r);
@@ -499,8 +355,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.ResetPending();
             Resources.ResetAssets();
             DG.Tweening.DOTween.Clear();
-            EventSystems.EventSystem.current = null;
-            Time.frameCount = 0; Time.time = 0; Time.unscaledTime = 0; Time.timeScale = 1;
+            Time.frameCount = 0; Time.timeScale = 1;
             Application.targetFrameRate = -1;
         }
 
@@ -561,7 +416,7 @@ namespace UnityEngine
         internal static void Wake(MonoBehaviour mb)
         {
             if (!mb._awake) { mb._awake = true; Send(mb, "Awake", new object[0]); }
-            if (!mb._destroyed && mb.enabled && !mb._onEnabled && mb.gameObject.activeInHierarchy) Enable(mb);
+            if (!mb._destroyed && !mb._onEnabled && mb.gameObject.activeInHierarchy) Enable(mb);
         }
         internal static void Enable(MonoBehaviour mb) { mb._onEnabled = true; Send(mb, "OnEnable", new object[0]); }
         internal static void Disable(MonoBehaviour mb) { mb._onEnabled = false; Send(mb, "OnDisable", new object[0]); }
@@ -582,17 +437,17 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     if (mb._onEnabled) Disable(mb);
-                    StopCoroutine(mb, null, null);
+                    StopCoroutines(mb);
                 }
             foreach (var ch in g.transform._children.ToArray())
                 if (ch.gameObject._activeSelf) Deactivate(ch.gameObject);
         }
 
         // ---- destruction ----
-        internal static void Destroy(Object obj, bool immediate)
+        internal static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null) || obj._destroyed) return;
-            if (_inFrame && !immediate) { if (!_pendingDestroy.Contains(obj)) _pendingDestroy.Add(obj); return; }
+            if (_inFrame) { if (!_pendingDestroy.Contains(obj)) _pendingDestroy.Add(obj); return; }
             DestroyNow(obj);
         }
         static void FlushDestroy()
@@ -622,7 +477,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     if (mb._onEnabled) Disable(mb);
-                    StopCoroutine(mb, null, null);
+                    StopCoroutines(mb);
                     if (mb._awake) Send(mb, "OnDestroy", new object[0]);
                 }
                 c._destroyed = true;
@@ -633,7 +488,7 @@ namespace UnityEngine
         static void CallOnDestroy(GameObject g)
         {
             foreach (var c in g._comps.ToArray())
-                if (c is MonoBehaviour mb && mb._awake && !mb._destroyed) { StopCoroutine(mb, null, null); Send(mb, "OnDestroy", new object[0]); }
+                if (c is MonoBehaviour mb && mb._awake && !mb._destroyed) { StopCoroutines(mb); Send(mb, "OnDestroy", new object[0]); }
             foreach (var ch in g.transform._children.ToArray()) CallOnDestroy(ch.gameObject);
         }
         static void MarkDestroyed(GameObject g)
@@ -652,16 +507,15 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { _owner = owner, _root = routine };
-            co._stack.Push(routine);
+            var co = new Coroutine { _owner = owner, _routine = routine };
             _coroutines.Add(co);
             Step(co);
             return co;
         }
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var c in _coroutines)
-                if (c._owner == (object)owner && (co == null || c == co) && (routine == null || c._root == routine)) c._done = true;
+                if (c._owner == (object)owner) c._done = true;
             _coroutines.RemoveAll(c => c._done);
         }
         static void StepCoroutines()
@@ -670,34 +524,18 @@ namespace UnityEngine
             {
                 if (co._done || co._lastFrame == Time.frameCount) continue;
                 if (co._owner._destroyed || !co._owner.gameObject.activeInHierarchy) { co._done = true; continue; }
-                if (co._waitUntil > Time.time) continue;
-                if (co._waitCo != null && !co._waitCo._done) continue;
-                if (co._waitOp != null && !co._waitOp.isDone) continue;
-                co._waitCo = null; co._waitOp = null; co._waitUntil = float.MinValue;
                 Step(co);
             }
             _coroutines.RemoveAll(c => c._done);
         }
+        // The game yields only WaitForEndOfFrame: whatever is yielded, the routine resumes next frame.
         static void Step(Coroutine co)
         {
             co._lastFrame = Time.frameCount;
-            while (!co._done)
-            {
-                if (co._stack.Count == 0) { co._done = true; return; }
-                var top = co._stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { LogException(e); co._done = true; return; }
-                if (!moved) { co._stack.Pop(); continue; }
-                switch (top.Current)
-                {
-                    case IEnumerator sub: co._stack.Push(sub); continue;
-                    case WaitForSeconds w: co._waitUntil = Time.time + w._seconds; return;
-                    case Coroutine c: co._waitCo = c; return;
-                    case AsyncOperation op: co._waitOp = op; return;
-                    default: return; // null, WaitForEndOfFrame, anything else: next frame
-                }
-            }
+            bool moved;
+            try { moved = co._routine.MoveNext(); }
+            catch (Exception e) { LogException(e); co._done = true; return; }
+            if (!moved) co._done = true;
         }
     }
 }

@@ -6,38 +6,17 @@ public class Purchaser : MonoBehaviour
 {
     private const string ProductPrefix = "com.cyvabex.newvehicle.";
 
-    private static string GetProductID(int index)
+    // 序号 8、9、10 是每日礼包（UIGameGift 用 8 + giftID）
+    private static readonly string[] ProductIDs =
     {
-        switch (index)
-        {
-            case 0: return "Once100G";
-            case 1: return "100G";
-            case 2: return "265G";
-            case 3: return "550G";
-            case 4: return "1150G";
-            case 5: return "3125G";
-            case 6: return "7500G";
-            case 7: return "NOADS";
-            case 8: return "Gift600";
-            case 9: return "Gift300";
-            case 10: return "Gift1500";
-            case 11: return "15000G";
-            default: return null;
-        }
-    }
+        "Once100G", "100G", "265G", "550G", "1150G", "3125G", "7500G", "NOADS", "Gift600", "Gift300", "Gift1500", "15000G"
+    };
 
     public void DoIapPurchase(int index, Callback<int> callback)
     {
-        string id = GetProductID(index);
-        if (id == null)
+        UnityEngine.Purchasing.Store.Purchase(ProductPrefix + ProductIDs[index].ToLower(), paid =>
         {
-            Debug.LogError("Purchaser: unknown product index " + index);
-            if (callback != null) callback(0);
-            return;
-        }
-        UnityEngine.Purchasing.Store.Purchase(ProductPrefix + id.ToLower(), paid =>
-        {
-            if (callback != null) callback(paid ? 1 : 0);
+            callback(paid ? 1 : 0);
         });
     }
 }

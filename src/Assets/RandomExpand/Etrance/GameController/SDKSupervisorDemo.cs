@@ -34,15 +34,7 @@ public class SDKSupervisorDemo : MonoBehaviour
         _dBManager = GetComponent<DBManager>();
         DontDestroyOnLoad(gameObject);
         AudioListener.volume = MSoundManager.isAllVolumeOn() ? 1f : 0f;
-        try
-        {
-            _canRecord = EndGame.ComPare();
-        }
-        catch (System.Exception e)
-        {
-            Debug.LogError("GA check failed: " + e.Message);
-            _canRecord = false;
-        }
+        _canRecord = EndGame.ComPare();
     }
 
     /// <summary>
