@@ -14,35 +14,23 @@ public class FactoryJobsTests
         return tab + "/Panel_Settings/Viewport/Content/Item" + i;
     }
 
-    static string Tap(string path)
-    {
-        string said = PlayHost.Run("tap " + path);
-        Assert.Equal("tapped " + path, said);
-        return said;
-    }
-
     static bool Interactable(string tab, int i)
     {
         return GameObject.Find(Cell(tab, i) + "/Button_Buy").GetComponent<Button>().interactable;
-    }
-
-    static bool Shown(string path)
-    {
-        return GameObject.Find(path) != null;
     }
 
     [Fact]
     public void VehiclesTabUnlocksUpgradesRepeatsWhenHeldAndGreysWhatIsOutOfReach()
     {
         GameHelper.ReturningPlayer();
-        Tap(Vehicles + "/Button_Settings");
+        GameHelper.Tap(Vehicles + "/Button_Settings");
         Engine.RunSeconds(1);
         WorldBallData info = GameDataUtils._worldBallDatas[1];
         CurrentBallData before = GameDataUtils._currentBallDatas[1];
         BigInteger money = GameDataUtils._currentMoney;
         Assert.True(GameDataUtils._ballOptionData[1].isLock);
 
-        Tap(Cell(Vehicles, 1) + "/Button_Buy");
+        GameHelper.Tap(Cell(Vehicles, 1) + "/Button_Buy");
         CurrentBallData after = GameDataUtils._currentBallDatas[1];
         Assert.Equal(money - before.CostBase, GameDataUtils._currentMoney);
         Assert.False(GameDataUtils._ballOptionData[1].isLock);
@@ -54,7 +42,7 @@ public class FactoryJobsTests
         // vehicle 1: one tap, then held: it repeats every 0.1 s after 0.5 s
         before = GameDataUtils._currentBallDatas[0];
         money = GameDataUtils._currentMoney;
-        Tap(Cell(Vehicles, 0) + "/Button_Buy");
+        GameHelper.Tap(Cell(Vehicles, 0) + "/Button_Buy");
         Assert.Equal(money - before.CostBase, GameDataUtils._currentMoney);
         Assert.Equal(GameDataUtils.MultiplyBigInteger(before.WorthBase, (int) GameDataUtils._worldBallDatas[0].WorthFactor),
             GameDataUtils._currentBallDatas[0].WorthBase);
@@ -68,7 +56,7 @@ public class FactoryJobsTests
         // what is in reach is lit and the tab shows its exclamation mark; vehicle 3 (600K) is grey
         Assert.True(GameDataUtils._currentMoney > GameDataUtils._currentBallDatas[0].CostBase);
         Assert.True(Interactable(Vehicles, 0));
-        Assert.True(Shown(Vehicles + "/ICON_Exclamation"));
+        Assert.True(GameHelper.Shown(Vehicles + "/ICON_Exclamation"));
         Assert.False(Interactable(Vehicles, 2));
         Assert.NotNull(GameObject.Find(Cell(Vehicles, 2) + "/Button_Buy/ImageBtn").GetComponent<Image>().material);
     }
@@ -78,7 +66,7 @@ public class FactoryJobsTests
     {
         GameHelper.ReturningPlayer();
         MapRoot map = GameController._instance._mapRoot;
-        Tap(Upgrades + "/Button_Settings");
+        GameHelper.Tap(Upgrades + "/Button_Settings");
         Engine.RunSeconds(1);
         object[] was = { GameDataUtils.LoopCreateBallTime, map.MotionClip.Speed, map.MotionClip.Size, map.DPlateing.Speed,
             map.DPlateing.Radio, map.DPlateing.teethNum, map.DPlateing.teethSize, GameDataUtils.GravityFoce };
@@ -87,7 +75,7 @@ public class FactoryJobsTests
         for (int i = 0; i < 8; i++)
         {
             spent += GameDataUtils._currentPartDatas[i].CostBase;
-            Tap(Cell(Upgrades, i) + "/Button_Buy");
+            GameHelper.Tap(Cell(Upgrades, i) + "/Button_Buy");
             Assert.Equal(1, GameDataUtils._PartsOptionData[i]._mPromotionLevel);
         }
         Assert.Equal(money - spent, GameDataUtils._currentMoney);
@@ -107,12 +95,12 @@ public class FactoryJobsTests
         Assert.Equal("2", GameHelper.Text(Cell(Upgrades, 5) + "/LebelScend"));
 
         // teeth count again (60K): the next 360K is out of reach, so the item offers a free upgrade by video
-        Tap(Cell(Upgrades, 5) + "/Button_Buy");
+        GameHelper.Tap(Cell(Upgrades, 5) + "/Button_Buy");
         Engine.RunSeconds(1);
         Assert.Equal("Free", GameHelper.Text(Cell(Upgrades, 5) + "/Button_Buy/Text"));
         Assert.True(Interactable(Upgrades, 5));
         money = GameDataUtils._currentMoney;
-        Tap(Cell(Upgrades, 5) + "/Button_Buy");
+        GameHelper.Tap(Cell(Upgrades, 5) + "/Button_Buy");
         Assert.Equal(money, GameDataUtils._currentMoney);
         Assert.Equal(4, map.DPlateing.teethNum);
         Assert.Equal(-1, map.cEventObj.partIndex);
@@ -126,15 +114,15 @@ public class FactoryJobsTests
         MapRoot map = GameController._instance._mapRoot;
         float press = map.MotionClip.Speed;
         float crusher = map.DPlateing.Speed;
-        Tap("UIMainFactory/QuckClickBtn/ClickBtn");
+        GameHelper.Tap("UIMainFactory/QuckClickBtn/ClickBtn");
         float oneTap = map.MotionClip.Speed;
         Assert.True(oneTap > press);
         Assert.True(Time.timeScale > 1f);
-        Tap("UIMainFactory/QuckClickBtn/ClickBtn");
+        GameHelper.Tap("UIMainFactory/QuckClickBtn/ClickBtn");
         Assert.True(map.MotionClip.Speed > oneTap);
         for (int i = 2; i < GameDataUtils._accelerate._MaxClick; i++)
         {
-            Tap("UIMainFactory/QuckClickBtn/ClickBtn");
+            GameHelper.Tap("UIMainFactory/QuckClickBtn/ClickBtn");
         }
         // top speed (press and crusher are still at their low levels)
         Assert.Equal(6.5f, map.MotionClip.Speed);
@@ -142,7 +130,7 @@ public class FactoryJobsTests
         Assert.Equal(2f, Time.timeScale);
 
         // one more tap holds the top speed; its time (wall clock) counts for the achievement at the cool-down
-        Tap("UIMainFactory/QuckClickBtn/ClickBtn");
+        GameHelper.Tap("UIMainFactory/QuckClickBtn/ClickBtn");
         BigInteger boostTime = GameDataUtils._achievementBuriedPoint._BoostTime;
         Thread.Sleep(1100);
         Engine.RunSeconds(GameDataUtils._accelerate._MaxKeepTime + 0.5f);
@@ -168,7 +156,7 @@ public class FactoryJobsTests
         BigInteger taps = GameDataUtils._achievementBuriedPoint._TapAndBreak;
         BigInteger worth = car.GetComponent<ProductsBall>().Worth;
         string box = GameHelper.Text("UIMainFactory/UITop/TopPanle/Button_Collect/Text_Money");
-        Tap("PoolManager/ProductsBall");
+        GameHelper.Tap("PoolManager/ProductsBall");
         Assert.Equal(collect + worth, GameDataUtils._collectMoney);
         Assert.Equal(taps + 1, GameDataUtils._achievementBuriedPoint._TapAndBreak);
         Assert.NotEqual(box, GameHelper.Text("UIMainFactory/UITop/TopPanle/Button_Collect/Text_Money"));
@@ -179,21 +167,21 @@ public class FactoryJobsTests
     public void WithoutEnoughMoneyNothingIsBoughtAndTheButtonsGoGrey()
     {
         GameHelper.ReturningPlayer();
-        Tap(Vehicles + "/Button_Settings");
+        GameHelper.Tap(Vehicles + "/Button_Settings");
         Engine.RunSeconds(1);
         BigInteger cost = GameDataUtils._currentBallDatas[0].CostBase;
         GameDataUtils._currentMoney = cost - 1;
         // the button is still lit until the list is refreshed
-        Tap(Cell(Vehicles, 0) + "/Button_Buy");
+        GameHelper.Tap(Cell(Vehicles, 0) + "/Button_Buy");
         Assert.Equal(cost - 1, GameDataUtils._currentMoney);
         Assert.Equal(cost, GameDataUtils._currentBallDatas[0].CostBase);
         Assert.False(Interactable(Vehicles, 0));
-        Assert.False(Shown(Vehicles + "/ICON_Exclamation"));
+        Assert.False(GameHelper.Shown(Vehicles + "/ICON_Exclamation"));
 
-        Tap(Upgrades + "/Button_Settings");
+        GameHelper.Tap(Upgrades + "/Button_Settings");
         Engine.RunSeconds(1);
         GameDataUtils._currentMoney = 10;
-        Tap(Cell(Upgrades, 1) + "/Button_Buy");
+        GameHelper.Tap(Cell(Upgrades, 1) + "/Button_Buy");
         Assert.Equal(new BigInteger(10), GameDataUtils._currentMoney);
         Assert.Equal(0, GameDataUtils._PartsOptionData[1]._mPromotionLevel);
         Assert.False(Interactable(Upgrades, 1));
@@ -203,14 +191,14 @@ public class FactoryJobsTests
     public void APartStopsAtLvMaxAndAMaxPartIsNeverOfferedForFree()
     {
         GameHelper.ReturningPlayer();
-        Tap(Upgrades + "/Button_Settings");
+        GameHelper.Tap(Upgrades + "/Button_Settings");
         Engine.RunSeconds(1);
         // enough for the five teeth-count levels, not for a sixth
         GameDataUtils._currentMoney = new BigInteger(20000000);
         int lvMax = (int) GameDataUtils._worldPartsDatas[5].LvMax;
         for (int i = 0; i < lvMax + 1; i++)
         {
-            Tap(Cell(Upgrades, 5) + "/Button_Buy");
+            GameHelper.Tap(Cell(Upgrades, 5) + "/Button_Buy");
         }
         Engine.RunSeconds(1);
         Assert.Equal(lvMax, GameDataUtils._PartsOptionData[5]._mPromotionLevel);
@@ -218,7 +206,7 @@ public class FactoryJobsTests
         Assert.Equal("MAX", GameHelper.Text(Cell(Upgrades, 5) + "/Button_Buy/Text"));
         Assert.False(Interactable(Upgrades, 5));
         BigInteger money = GameDataUtils._currentMoney;
-        Tap(Cell(Upgrades, 5) + "/Button_Buy");
+        GameHelper.Tap(Cell(Upgrades, 5) + "/Button_Buy");
         Assert.Equal(money, GameDataUtils._currentMoney);
         Assert.Equal(lvMax + 1, GameController._instance._mapRoot.DPlateing.teethNum);
     }
@@ -227,19 +215,19 @@ public class FactoryJobsTests
     public void WithNoVideoReadyTheFreeUpgradeStaysGreyAndUpgradesNothing()
     {
         GameHelper.ReturningPlayer();
-        Tap(Upgrades + "/Button_Settings");
+        GameHelper.Tap(Upgrades + "/Button_Settings");
         Engine.RunSeconds(1);
         _SDK.AdService.VideoReady = false;
         try
         {
-            Tap(Cell(Upgrades, 5) + "/Button_Buy");
-            Tap(Cell(Upgrades, 5) + "/Button_Buy");
+            GameHelper.Tap(Cell(Upgrades, 5) + "/Button_Buy");
+            GameHelper.Tap(Cell(Upgrades, 5) + "/Button_Buy");
             Engine.RunSeconds(1);
             Assert.True(GameDataUtils._PartsOptionData[5].isVedioState);
             Assert.False(Interactable(Upgrades, 5));
             Assert.NotEqual("Free", GameHelper.Text(Cell(Upgrades, 5) + "/Button_Buy/Text"));
             BigInteger money = GameDataUtils._currentMoney;
-            Tap(Cell(Upgrades, 5) + "/Button_Buy");
+            GameHelper.Tap(Cell(Upgrades, 5) + "/Button_Buy");
             Assert.Equal(money, GameDataUtils._currentMoney);
             Assert.Equal(2, GameDataUtils._PartsOptionData[5]._mPromotionLevel);
         }

@@ -69,4 +69,15 @@ public static class GameHelper
     {
         return GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
     }
+
+    /// <summary>Taps an active object through the host, as a typed `tap PATH`.</summary>
+    public static void Tap(string path)
+    {
+        Assert.Equal("tapped " + path, PlayHost.Run("tap " + path));
+    }
+
+    public static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
 }
