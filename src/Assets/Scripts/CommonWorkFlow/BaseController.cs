@@ -37,12 +37,7 @@ namespace CommonWorkFlow
                 if (i >= _cells.Count)
                 {
                     Transform item = Content.Find("Item" + i);
-                    TCell cell = item.GetComponent<TCell>();
-                    if (cell == null)
-                    {
-                        cell = item.gameObject.AddComponent<TCell>();
-                    }
-                    _cells.Add(cell);
+                    _cells.Add(item.GetComponent<TCell>());
                 }
                 if (!_cells[i].gameObject.activeSelf)
                 {

@@ -7,11 +7,6 @@ public class BallsCollector : MonoBehaviour
 {
     private void Update()
     {
-        if (PoolManager._ins == null)
-        {
-            return;
-        }
-
         List<ProductsBall> broken = PoolManager._ins.CurrentBallsInWorld2;
         if (broken.Count == 0)
         {
