@@ -157,15 +157,22 @@ public static class PlayHost
             case "show":
                 return Show(arg);
             case "pause":
+            {
+                // 像Unity播放器：切到后台，真实时间过去 SECONDS 秒，再回到前台
+                float seconds = arg == null ? 0f : float.Parse(arg, CultureInfo.InvariantCulture);
                 Engine.Broadcast("OnApplicationPause", true);
+                Engine.Broadcast("OnApplicationFocus", false);
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
                 Engine.Broadcast("OnApplicationPause", false);
+                Engine.Broadcast("OnApplicationFocus", true);
                 Engine.RunFrames(1);
-                return "paused and resumed";
+                return "paused " + seconds + " s and resumed";
+            }
             case "quit":
                 Engine.Broadcast("OnApplicationQuit");
                 return "quit";
             default:
-                return "unknown command: " + words[0] + " (tap PATH, hold PATH SECONDS, wait SECONDS, show [PATH], pause, quit)";
+                return "unknown command: " + words[0] + " (tap PATH, hold PATH SECONDS, wait SECONDS, show [PATH], pause [SECONDS], quit)";
         }
     }
 
@@ -205,7 +212,7 @@ public static class PlayHost
     {
         Setup(args.Length > 0 ? args[0] : "playerprefs.json");
         Boot();
-        Console.WriteLine("ready: tap PATH, hold PATH SECONDS, wait SECONDS, show [PATH], pause, quit");
+        Console.WriteLine("ready: tap PATH, hold PATH SECONDS, wait SECONDS, show [PATH], pause [SECONDS], quit");
         string line;
         while ((line = Console.ReadLine()) != null)
         {

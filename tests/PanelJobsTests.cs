@@ -96,7 +96,7 @@ public class PanelJobsTests
     [Fact]
     public void RandomSpecialBuffIsFreeTwiceThenAfterAnAdAndTakesEffect()
     {
-        GameHelper.ReturningPlayer();
+        string prefs = GameHelper.ReturningPlayer();
         Random.InitState(3); // with this seed the three takes are Firepower, RareMetals and Bomb
         MethodInfo worth = typeof(BallsCollector).GetMethod("WorthWithBuffs", BindingFlags.Instance | BindingFlags.NonPublic);
         BallsCollector collector = GameController._instance._mapRoot.transform.Find("GarbageCollect").GetComponent<BallsCollector>();
@@ -124,6 +124,23 @@ public class PanelJobsTests
             }
         }
         Assert.Equal(2, GameDataUtils.randomFreetime);
+
+        // coming back with the buff running: MapRoot's serialized timeTextBuffSP is "" until its loop sets it
+        PlayHost.Run("quit");
+        System.IO.StringWriter errors = new System.IO.StringWriter();
+        System.IO.TextWriter stderr = System.Console.Error;
+        System.Console.SetError(errors);
+        try
+        {
+            GameHelper.Boot(prefs);
+            PlayHost.Run("wait 1");
+        }
+        finally
+        {
+            System.Console.SetError(stderr);
+        }
+        Assert.DoesNotContain("Exception", errors.ToString());
+        Assert.Equal(GameDataUtils._AllBuffsList[3].duration.ToString(), GameHelper.Text("UIMainFactory/MultipleList/BuffView2/Time"));
     }
 
     [Fact]
@@ -141,6 +158,7 @@ public class PanelJobsTests
         GameHelper.Tap(ball);
         Assert.False(GameHelper.Shown(ball + "/Ball"));
         Assert.Contains(GameHelper.Text("UILuck/Panel_Luck/Title"), GameDataUtils._randomContentText.Select(t => t.Lebel));
+        Assert.Equal(0f, GameDataUtils._randomContent.AllWeight["FreeGem"]); // UILuck pays nothing for FreeGem: never drawn
         GameHelper.Tap("UILuck/Panel_Luck/Button_Close");
         Engine.RunSeconds(1);
 

@@ -155,6 +155,22 @@ public class SaveJobsTests
     }
 
     [Fact]
+    public void ComingBackFromTheBackgroundPaysTheTimeAway()
+    {
+        GameHelper.ReturningPlayer();
+        Assert.Equal("paused 0 s and resumed", Run("pause"));
+        Assert.Null(GameObject.Find("UIGather"));
+        Run("pause 10");
+        long away = GameDataUtils.timeD_value;
+        Assert.InRange(away, 10, 11);
+        Assert.Equal("Offline earnings", GameHelper.Text("UIGather/Panel_Gather/Text"));
+        BigInteger before = GameDataUtils._currentMoney;
+        Run("tap UIGather/Panel_Gather/Button_Gather");
+        Run("wait 1");
+        Assert.Equal((before + new BigInteger(108) * away).ToString(), GameDataUtils._currentMoney.ToString());
+    }
+
+    [Fact]
     public void OffTheDeviceTheSignatureCheckRefusesAnalyticsAndTheGameRunsOn()
     {
         _SDK.AnalyticsService.Events.Clear();

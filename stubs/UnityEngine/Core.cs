@@ -122,10 +122,20 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return _transform;
             var c = (Component)Activator.CreateInstance(type, true);
             c._go = this;
+            if (c is MonoBehaviour) SerializedStringsEmpty(c);
             _comps.Add(c);
             Engine._version++;
             if (c is MonoBehaviour mb && activeInHierarchy) Engine.Wake(mb);
             return c;
+        }
+
+        // Like Unity's serializer: a serialized string field (public or [SerializeField], not [NonSerialized]) is "" once built, never null.
+        static void SerializedStringsEmpty(Component c)
+        {
+            for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.FieldType == typeof(string) && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null)
+                        f.SetValue(c, "");
         }
 
         internal Component GetComponentNoAdd(Type type)
