@@ -12,6 +12,8 @@ using UnityEngine.UI;
 
 public static class PlayHost
 {
+    const string Commands = "tap PATH, hold PATH SECONDS, wait SECONDS, show [PATH], pause [SECONDS], quit";
+
     // 语言开关的顺序：UI_SettingPlane.OnlanguageToggleChange
     static readonly string[] LanguageToggles = { "EN", "CN", "FR", "JP", "DE", "KR", "NED", "AR", "RU" };
 
@@ -172,7 +174,7 @@ public static class PlayHost
                 Engine.Broadcast("OnApplicationQuit");
                 return "quit";
             default:
-                return "unknown command: " + words[0] + " (tap PATH, hold PATH SECONDS, wait SECONDS, show [PATH], pause [SECONDS], quit)";
+                return "unknown command: " + words[0] + " (" + Commands + ")";
         }
     }
 
@@ -212,7 +214,7 @@ public static class PlayHost
     {
         Setup(args.Length > 0 ? args[0] : "playerprefs.json");
         Boot();
-        Console.WriteLine("ready: tap PATH, hold PATH SECONDS, wait SECONDS, show [PATH], pause [SECONDS], quit");
+        Console.WriteLine("ready: " + Commands);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
