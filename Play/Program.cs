@@ -143,7 +143,11 @@ public static class PlayHost
                     Engine.RunFrames(1);
                     return "tapped " + arg;
                 }
-                float seconds = words.Length > 2 ? float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture) : 1f;
+                float seconds = 1f;
+                if (words.Length > 2 && !Seconds(words[words.Length - 1], ref seconds))
+                {
+                    return "not a number: " + words[words.Length - 1];
+                }
                 EventSystem.PointerDown(target);
                 Engine.RunSeconds(seconds);
                 EventSystem.PointerUp(target);
@@ -152,7 +156,11 @@ public static class PlayHost
             }
             case "wait":
             {
-                float seconds = arg == null ? 1f : float.Parse(arg, CultureInfo.InvariantCulture);
+                float seconds = 1f;
+                if (!Seconds(arg, ref seconds))
+                {
+                    return "not a number: " + arg;
+                }
                 Engine.RunSeconds(seconds);
                 return "waited " + seconds + " s";
             }
@@ -161,7 +169,11 @@ public static class PlayHost
             case "pause":
             {
                 // 像Unity播放器：切到后台，真实时间过去 SECONDS 秒，再回到前台
-                float seconds = arg == null ? 0f : float.Parse(arg, CultureInfo.InvariantCulture);
+                float seconds = 0f;
+                if (!Seconds(arg, ref seconds))
+                {
+                    return "not a number: " + arg;
+                }
                 Engine.Broadcast("OnApplicationPause", true);
                 Engine.Broadcast("OnApplicationFocus", false);
                 System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
@@ -176,6 +188,12 @@ public static class PlayHost
             default:
                 return "unknown command: " + words[0] + " (" + Commands + ")";
         }
+    }
+
+    /// <summary>Reads SECONDS; no word keeps the default.</summary>
+    static bool Seconds(string word, ref float seconds)
+    {
+        return word == null || float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
     }
 
     static string Show(string path)

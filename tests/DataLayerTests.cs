@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CommonWorkFlow;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -19,7 +20,17 @@ public class DataLayerTests
     {
         string prefs = GameHelper.NewPrefsFile();
         DBManager db = NewDBManager(prefs);
-        db.StartLoading();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // 小数点是逗号的设备
+        try
+        {
+            db.StartLoading();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(1500f, GameDataUtils._worldBallDatas[1].WorthBase);
         Assert.Equal(12, GameDataUtils._ballOptionData.Count);
         Assert.Equal(12, GameDataUtils._currentBallDatas.Count);
         Assert.Equal(8, GameDataUtils._PartsOptionData.Count);

@@ -142,6 +142,25 @@ public class FactoryJobsTests
     }
 
     [Fact]
+    public void UpgradesBoughtDuringTheSpecialOutputBuffApplyWhenItEnds()
+    {
+        GameHelper.ReturningPlayer();
+        MapRoot map = GameController._instance._mapRoot;
+        map.AddDefineBuff("SpOutPut");
+        GameHelper.Tap(Upgrades + "/Button_Settings");
+        Engine.RunSeconds(1);
+        foreach (int i in new[] { 0, 1, 3 })
+        {
+            GameHelper.Tap(Cell(Upgrades, i) + "/Button_Buy");
+        }
+        Assert.NotEqual(GameDataUtils._currentPartDatas[0]._mPartData, GameDataUtils.LoopCreateBallTime);
+        Engine.RunSeconds(GameDataUtils._randomContentSP.SpOutPutTime);
+        Assert.Equal(GameDataUtils._currentPartDatas[0]._mPartData, GameDataUtils.LoopCreateBallTime);
+        Assert.Equal(GameDataUtils._currentPartDatas[1]._mPartData, map.MotionClip.Speed);
+        Assert.Equal(GameDataUtils._currentPartDatas[3]._mPartData, map.DPlateing.Speed);
+    }
+
+    [Fact]
     public void TappingACarBreaksItAndItsWorthReachesTheCollectBoxAtOnce()
     {
         GameHelper.ReturningPlayer();

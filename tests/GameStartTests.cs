@@ -26,9 +26,11 @@ public class GameStartTests
     }
 
     [Fact]
-    public void AWrongPathSaysSoAndNothingBreaks()
+    public void AWrongPathOrNumberSaysSoAndNothingBreaks()
     {
         GameHelper.Boot();
         Assert.Equal("no such active object: UIMainFactory/Nothing", PlayHost.Run("tap UIMainFactory/Nothing"));
+        Assert.Equal("not a number: soon", PlayHost.Run("wait soon"));
+        Assert.Equal("waited 1 s", PlayHost.Run("wait"));
     }
 }

@@ -158,7 +158,6 @@ public class PanelJobsTests
         GameHelper.Tap(ball);
         Assert.False(GameHelper.Shown(ball + "/Ball"));
         Assert.Contains(GameHelper.Text("UILuck/Panel_Luck/Title"), GameDataUtils._randomContentText.Select(t => t.Lebel));
-        Assert.Equal(0f, GameDataUtils._randomContent.AllWeight["FreeGem"]); // UILuck pays nothing for FreeGem: never drawn
         GameHelper.Tap("UILuck/Panel_Luck/Button_Close");
         Engine.RunSeconds(1);
 
@@ -169,6 +168,11 @@ public class PanelJobsTests
         Engine.RunSeconds(1);
         Assert.False(GameHelper.Shown("UILuck"));
         Assert.Equal("X8", GameHelper.Text("UIMainFactory/MultipleList/BuffView0/MultipleText"));
+        GameController._instance.OpenUILuck(Content("FreeGem"));
+        GameHelper.Tap("UILuck/Panel_Luck/Button");
+        Assert.Equal(GameDataUtils._randomContent.GemCount, GameDataUtils._currentDiamond);
+        Assert.Equal("20", GameHelper.Text("UIMainFactory/UITop/TopPanle/GemCount/Panel_Count/Text_Count"));
+        Engine.RunSeconds(1);
 
         BigInteger free = GameController._instance.caculateUnLuckType() * 300;
         GameDataUtils._currentDiamond = 25;
@@ -346,6 +350,14 @@ public class PanelJobsTests
             GameHelper.Tap("UILevelUpgrade/Panel_Select/ADSButton");
             Assert.Equal(worth, GameDataUtils._currentBallDatas[0].WorthBase);
             GameHelper.Tap("UILevelUpgrade/Panel_Select/CloseButton");
+
+            // the collect panel waits for a video, then offers what its button pays: x2
+            Engine.RunSeconds(15);
+            GameHelper.Tap("UIMainFactory/UITop/TopPanle/Button_Collect");
+            Assert.Equal("Loading...", GameHelper.Text("UIGather/Panel_Gather/Button_Double/com/Text"));
+            _SDK.AdService.VideoReady = true;
+            Engine.RunSeconds(0.2f);
+            Assert.Equal("Gather X2", GameHelper.Text("UIGather/Panel_Gather/Button_Double/com/Text"));
         }
         finally
         {

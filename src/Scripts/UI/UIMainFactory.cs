@@ -658,7 +658,7 @@ public class UIMainFactory : BaseView
     {
         if (isLevelMode)
         {
-            _currentMoney.text = getUnitSpaceString(GameDataUtils._currentMoney, 5);
+            _currentMoney2.text = "$" + getUnitSpaceString(GameDataUtils._currentMoney, 5);
         }
         else {
             _currentMoney.text = getUnitOnePointString(GameDataUtils._currentMoney, 1);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using SimpleJson;
 using System.Collections.Generic;
+using System.Globalization;
 public class DBManager : MonoBehaviour
 {
     // 贴图管理
@@ -392,10 +393,10 @@ public class DBManager : MonoBehaviour
             WorldBallData _ballData;
             _ballData = new WorldBallData();
             JsonObject jobj = arr[i] as JsonObject;
-            _ballData.CostBase = float.Parse(jobj.GetString("CostBase")) * 1000;
-            _ballData.CostFactor = float.Parse(jobj.GetString("CostFactor")) * 1000;
-            _ballData.WorthBase = float.Parse(jobj.GetString("WorthBase")) * 1000;
-            _ballData.WorthFactor = float.Parse(jobj.GetString("WorthFactor")) * 1000;
+            _ballData.CostBase = float.Parse(jobj.GetString("CostBase"), CultureInfo.InvariantCulture) * 1000;
+            _ballData.CostFactor = float.Parse(jobj.GetString("CostFactor"), CultureInfo.InvariantCulture) * 1000;
+            _ballData.WorthBase = float.Parse(jobj.GetString("WorthBase"), CultureInfo.InvariantCulture) * 1000;
+            _ballData.WorthFactor = float.Parse(jobj.GetString("WorthFactor"), CultureInfo.InvariantCulture) * 1000;
             _ballData.index0 = int.Parse(jobj.GetString("Index0"));
             _ballData.index1 = int.Parse(jobj.GetString("Index1"));
             GameDataUtils._worldBallDatas.Add(_ballData);
@@ -626,16 +627,16 @@ public class DBManager : MonoBehaviour
             WorldBallData _ballData;
             _ballData = new WorldBallData();
             JsonObject jobj = arr[i] as JsonObject;
-            _ballData.CostBase = float.Parse(jobj.GetString("CostBase")) * 1000;
-            _ballData.CostFactor = float.Parse(jobj.GetString("CostFactor")) * 1000;
+            _ballData.CostBase = float.Parse(jobj.GetString("CostBase"), CultureInfo.InvariantCulture) * 1000;
+            _ballData.CostFactor = float.Parse(jobj.GetString("CostFactor"), CultureInfo.InvariantCulture) * 1000;
             _ballData.index0 = int.Parse(jobj.GetString("Index"));
             _ballData.Name = jobj.GetString("Name");
-            _ballData.DataMax = float.Parse(jobj.GetString("DataMax"));
-            _ballData.DataMin = float.Parse(jobj.GetString("DataMin"));
+            _ballData.DataMax = float.Parse(jobj.GetString("DataMax"), CultureInfo.InvariantCulture);
+            _ballData.DataMin = float.Parse(jobj.GetString("DataMin"), CultureInfo.InvariantCulture);
             _ballData.LvMax = int.Parse(jobj.GetString("LvMax"));
-            _ballData.Inter = float.Parse(jobj.GetString("Inter"));
-            _ballData.TextData = float.Parse(jobj.GetString("TextData"));
-            _ballData.TextInter = float.Parse(jobj.GetString("TextInter"));
+            _ballData.Inter = float.Parse(jobj.GetString("Inter"), CultureInfo.InvariantCulture);
+            _ballData.TextData = float.Parse(jobj.GetString("TextData"), CultureInfo.InvariantCulture);
+            _ballData.TextInter = float.Parse(jobj.GetString("TextInter"), CultureInfo.InvariantCulture);
             _ballData.UnitStr = jobj.GetString("Unit");
             GameDataUtils._worldPartsDatas.Add(_ballData);
         }
@@ -673,10 +674,10 @@ public class DBManager : MonoBehaviour
             GameDataUtils._accelerate = new accelerate
             {
                 _MaxClick = int.Parse(accelerateLst.GetString("MaxClick")),
-                _PressLimitMultiple = float.Parse(accelerateLst.GetString("PressLimitMultiple")),
-                _CrushLimitMultiple = float.Parse(accelerateLst.GetString("CrushLimitMultiple")),
-                _ReduceTime = float.Parse(accelerateLst.GetString("ReduceTime")),
-                _MaxKeepTime = float.Parse(accelerateLst.GetString("MaxKeepTime"))
+                _PressLimitMultiple = float.Parse(accelerateLst.GetString("PressLimitMultiple"), CultureInfo.InvariantCulture),
+                _CrushLimitMultiple = float.Parse(accelerateLst.GetString("CrushLimitMultiple"), CultureInfo.InvariantCulture),
+                _ReduceTime = float.Parse(accelerateLst.GetString("ReduceTime"), CultureInfo.InvariantCulture),
+                _MaxKeepTime = float.Parse(accelerateLst.GetString("MaxKeepTime"), CultureInfo.InvariantCulture)
             };
 
             for (int i = 0; i < setArray.Count; i++)
@@ -955,11 +956,12 @@ public class DBManager : MonoBehaviour
                 optionData._StrID = temStrID;
                 optionData._reworldNum = data._reworldNum;
                 optionData._targetNum = data._targetNum.ToString();
+                optionData._unitStr = AchievementsUnitStr[temStrID];
 
                 jobj.Add("_StrID", temStrID);
                 jobj.Add("_mLevel", data._mLevel);
                 jobj.Add("_reworldNum", data._reworldNum);
-                jobj.Add("_targetNum", data._targetNum);
+                jobj.Add("_targetNum", data._targetNum.ToString());
                 jarr.Add(jobj);
 
                 GameDataUtils._achievementsData.Add(optionData);

@@ -117,6 +117,14 @@ public class UILuck : BaseView
         buttonADSAnim.Play();
         switch (_currentTex.StrID)
         {
+            case "FreeGem":
+                SDKSupervisorDemo._ins.ShowADS(2,8, () =>
+                {
+                    GameDataUtils._currentDiamond += GameDataUtils._randomContent.GemCount;
+                    CommonFlowEventMonitor._ins.DispatchDBEvent("UpGentext", null);
+                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_Ads", "2");
+                });
+                break;
             case "4Multi":
                 SDKSupervisorDemo._ins.ShowADS(2,8, () =>
                 {

@@ -116,7 +116,7 @@ public class UIGather : BaseView
             _mGatherDouble.image.material = null;
             adsImage.material = null;
             _mGatherDoubleText.material = null;
-            _mGatherDoubleText.text = GameDataUtils.GetUnitLanguageStr("Gather") + " X5";
+            _mGatherDoubleText.text = GameDataUtils.GetUnitLanguageStr("Gather") + (_isCollect ? " X2" : " X5");
             return;
         }
         GameController._instance.mLogicScheduler.Schedule(loopCheckAdsShowState, 0.1f, "loopCheckAdsShowState");

@@ -341,7 +341,7 @@ public class MapRoot : MonoBehaviour
     {
         OptionData _option = GameDataUtils._ballOptionData[indexItemID];
         CurrentBallData curr = GameDataUtils._currentBallDatas[indexItemID];
-        if (!isVedio && GameDataUtils._currentMoney - curr.CostBase <= 0) //判断货币解锁的基本条件
+        if (!isVedio && GameDataUtils._currentMoney - curr.CostBase < 0) //判断货币解锁的基本条件
         {
             UnLockProduction();
             return;
@@ -556,7 +556,7 @@ public class MapRoot : MonoBehaviour
             CurrentPartData curr = GameDataUtils._currentPartDatas[i];
             WorldBallData info = GameDataUtils._worldPartsDatas[i];
 
-            if (GameDataUtils._currentMoney >= curr.CostBase)
+            if (GameDataUtils._currentMoney >= curr.CostBase && _option._mPromotionLevel < info.LvMax)
             {
                 _option.isNeedGery = false;
                 UpgradeExclamationEventObj.iShow = true;
@@ -570,7 +570,6 @@ public class MapRoot : MonoBehaviour
             {
                 _option.isMAX = true;
                 _option.isNeedGery = true;
-                UpgradeExclamationEventObj.iShow = false;
             }
 
             GameDataUtils._PartsOptionData[i] = _option;
@@ -591,14 +590,9 @@ public class MapRoot : MonoBehaviour
             CurrentPartData curr = GameDataUtils._currentPartDatas[i];
             WorldBallData info = GameDataUtils._worldPartsDatas[i];
 
-            if (GameDataUtils._currentMoney >= curr.CostBase)
+            if (GameDataUtils._currentMoney >= curr.CostBase && _option._mPromotionLevel < info.LvMax)
             {
                 UpgradeExclamationEventObj.iShow = true;
-            }
-
-            if (_option._mPromotionLevel >= info.LvMax)
-            {
-                UpgradeExclamationEventObj.iShow = false;
             }
         }
 
@@ -618,7 +612,7 @@ public class MapRoot : MonoBehaviour
     {
         OptionData _option = GameDataUtils._PartsOptionData[indexItemID];
         CurrentPartData curr = GameDataUtils._currentPartDatas[indexItemID];
-        if (!isVedio && GameDataUtils._currentMoney - curr.CostBase <= 0) //判断货币解锁的基本条件
+        if (!isVedio && GameDataUtils._currentMoney - curr.CostBase < 0) //判断货币解锁的基本条件
         {
             UnLockParts();
             return;
@@ -701,7 +695,7 @@ public class MapRoot : MonoBehaviour
         OptionData _option = GameDataUtils._PartsOptionData[indexItemID];
         CurrentPartData curr = GameDataUtils._currentPartDatas[indexItemID];
         //判断货币解锁的基本条件
-        if (GameDataUtils._currentMoney - curr.CostBase <= 0)
+        if (GameDataUtils._currentMoney - curr.CostBase < 0)
         {
             return false;
         }
@@ -1491,6 +1485,13 @@ public class MapRoot : MonoBehaviour
                 _motionClip.SetColorAlpha(0f);
                 btnCount = 0;
                 Time.timeScale = 1f;
+                break;
+            case "SpOutPut":
+                GameDataUtils.LoopCreateBallTime = GameDataUtils._currentPartDatas[0]._mPartData;
+                _dPlateing._DPlateingDivisionPoint = GameDataUtils.teenthClipPosData._mPartData;
+                _motionClip.Speed = GameDataUtils._currentPartDatas[1]._mPartData;
+                _dPlateing.Speed = GameDataUtils._currentPartDatas[3]._mPartData;
+                _dPlateing.CallSpeedChangeOnly();
                 break;
             case "Firepower":
                 GameDataUtils.LoopCreateBallTime = GameDataUtils._currentPartDatas[0]._mPartData;
