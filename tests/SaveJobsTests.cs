@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -202,9 +203,13 @@ public class SaveJobsTests
 
         AwayFor(200000);
         _SDK.AdService.VideoReady = false;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try
         {
             GameHelper.Boot(prefs);
+            Run("wait 1.1"); // 数字动画结束：9.3M 在德语设备上是 9,3M
+            Assert.Equal("9,3M", GameHelper.Text("UIGather/Panel_Gather/Money"));
             BigInteger before = GameDataUtils._currentMoney;
             Run("tap UIGather/Panel_Gather/Button_Double");
             Assert.Equal(before.ToString(), GameDataUtils._currentMoney.ToString());
@@ -215,6 +220,7 @@ public class SaveJobsTests
         finally
         {
             _SDK.AdService.VideoReady = true;
+            CultureInfo.CurrentCulture = culture;
         }
     }
 

@@ -1,6 +1,7 @@
 using CommonWorkFlow;
 using CommonWorkFlow.Core;
 using DG.Tweening;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing.Security;
@@ -206,11 +207,11 @@ public class UIGather : BaseView
         endNum = moneyNum.Substring(0, moneyNum.Length - 1);
         if (multiple == 2)
         {
-            startNum = float.Parse(endNum);
+            startNum = float.Parse(endNum, CultureInfo.InvariantCulture);
         }
 
         endUnit = moneyNum.Substring(moneyNum.Length - 1, 1);
-        DG.Tweening.DOTween.To(() => { return this.startNum; }, x => this.startNum = x, float.Parse(endNum) * multiple, 1).OnUpdate(delegate ()
+        DG.Tweening.DOTween.To(() => { return this.startNum; }, x => this.startNum = x, float.Parse(endNum, CultureInfo.InvariantCulture) * multiple, 1).OnUpdate(delegate ()
         {
             _mGlodLabel.text = startNum.ToString("0.0") + endUnit;
         });
