@@ -1,4 +1,4 @@
-// The start: the host example. It does what the Unity player does for this game and no more:
+// The host: it does what the Unity player does for this game and no more:
 // registers the two scenes of the build settings and the prefab content that the code indexes,
 // loads scene 0, runs the frames, and reads typed commands on standard input.
 using System;

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Issue 4, jobs 9-16: achievements, dashboard, daily gift, random special buff, lucky ball, rating prompt, level mode,
-// level-upgrade offer; each played as a returning player through the Play host.
+// Achievements, dashboard, daily gift, random special buff, lucky ball, rating prompt, level mode, level-upgrade offer;
+// each played as a returning player through the Play host.
 public class PanelJobsTests
 {
     const string Vehicle = "UIMainFactory/UIRL/CommodityPanelGroup/Vehicle";

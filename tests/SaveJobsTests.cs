@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 5: the first start and its guidance, save and restore, offline earnings, the signature check.
+// The first start and its guidance, save and restore, offline earnings, the signature check.
 public class SaveJobsTests
 {
     const string Tabs = "UIMainFactory/UIRL/CommodityPanelGroup/";
