@@ -99,7 +99,7 @@ public class MapRoot : MonoBehaviour
     private int appearTime;
     [SerializeField] private float _currentEventSPApper;
     [HideInInspector] public int vedioTimer = 0;
-    private float weight = 0;
+    private float bombRoll = 0;
 
     private void Awake()
     {
@@ -907,16 +907,16 @@ public class MapRoot : MonoBehaviour
 
     private void AccelerateAction()
     {
-        float curr = btnCount / GameDataUtils._accelerate._MaxClick;
-        _dPlateing.SetTeethAlpha(curr);
-        _motionClip.SetColorAlpha(curr);
+        float boostRatio = btnCount / GameDataUtils._accelerate._MaxClick;
+        _dPlateing.SetTeethAlpha(boostRatio);
+        _motionClip.SetColorAlpha(boostRatio);
         _motionClip.Speed = GameDataUtils._currentPartDatas[1]._mPartData +
                             GameDataUtils._currentPartDatas[1]._mPartData *
-                            GameDataUtils._accelerate._PressLimitMultiple * curr;
-        Time.timeScale = 1f + curr;
+                            GameDataUtils._accelerate._PressLimitMultiple * boostRatio;
+        Time.timeScale = 1f + boostRatio;
         if (btnCount.Equals(GameDataUtils._accelerate._MaxClick))
         {
-            _dPlateing._DPlateingDivisionPoint = GameDataUtils.teenthClipPosData._mPartData + curr * 0.3f;
+            _dPlateing._DPlateingDivisionPoint = GameDataUtils.teenthClipPosData._mPartData + boostRatio * 0.3f;
         }
         else
         {
@@ -1255,18 +1255,18 @@ public class MapRoot : MonoBehaviour
 
     /* Designs Add  游戏分析统计埋点  */
 
-    public void GameAnalyticsRecord(string Str)
+    public void GameAnalyticsRecord(string eventSuffix)
     {
         switch (GameDataUtils.giftID)
         {
             case 0:
-                SDKSupervisorDemo.GADesignEvent("Gift600_" + Str);
+                SDKSupervisorDemo.GADesignEvent("Gift600_" + eventSuffix);
                 break;
             case 1:
-                SDKSupervisorDemo.GADesignEvent("Gift300_" + Str);
+                SDKSupervisorDemo.GADesignEvent("Gift300_" + eventSuffix);
                 break;
             case 2:
-                SDKSupervisorDemo.GADesignEvent("Gift1500_" + Str);
+                SDKSupervisorDemo.GADesignEvent("Gift1500_" + eventSuffix);
                 break;
         }
     }
@@ -1568,8 +1568,8 @@ public class MapRoot : MonoBehaviour
 
     private bool CreateBombCar()
     {
-        weight = UnityEngine.Random.Range(0f, 1f);
-        if (weight <= GameDataUtils._randomContentSP.BombAppear)
+        bombRoll = UnityEngine.Random.Range(0f, 1f);
+        if (bombRoll <= GameDataUtils._randomContentSP.BombAppear)
         {
             return true;
         }
