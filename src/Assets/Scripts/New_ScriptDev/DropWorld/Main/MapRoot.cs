@@ -464,8 +464,7 @@ public class MapRoot : MonoBehaviour
             return;
         }
 
-        float r = UnityEngine.Random.Range(0f, 1f);
-        if (r <= 0.05f)
+        if (UnityEngine.Random.Range(0f, 1f) <= 0.05f)
         {
             _freetoUpgradeCount++;
 
