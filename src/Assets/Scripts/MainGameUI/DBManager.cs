@@ -528,8 +528,7 @@ public class DBManager : MonoBehaviour
         for (int i = 0; i < GameDataUtils._currentBallDatas.Count; i++)
         {
             CurrentBallData temBallData = GameDataUtils._currentBallDatas[i];
-            Sprite temSpr = pTextureManage.LoadAtlasSprite(sSpritesPath, "Car" + (i + 1));
-            temBallData._mspriteBig = temSpr;
+            temBallData._mspriteBig = pTextureManage.LoadAtlasSprite(sSpritesPath, "Car" + (i + 1));
             temBallData._msprite0 = pTextureManage.LoadAtlasSprite(sSpritesPath, "Car" + (i+1) + "_Detail1");
             temBallData._msprite1 = pTextureManage.LoadAtlasSprite(sSpritesPath, "Car" + (i + 1) + "_Detail2");
             temBallData._msprite2 = pTextureManage.LoadAtlasSprite(sSpritesPath, "Car" + (i + 1) + "_Detail3");
