@@ -461,18 +461,18 @@ public class DBManager : MonoBehaviour
                 OptionData _optionData;
                 _optionData = new OptionData();
                 WorldBallData _ballData = GameDataUtils._worldBallDatas[i];
-                BigInteger temMLevel = GameDataUtils.getBigInteger((int)_ballData.WorthBase, _ballData.index1);
-                BigInteger temMbtn = GameDataUtils.getBigInteger((int)_ballData.CostBase, _ballData.index0);
+                BigInteger worth = GameDataUtils.getBigInteger((int)_ballData.WorthBase, _ballData.index1);
+                BigInteger cost = GameDataUtils.getBigInteger((int)_ballData.CostBase, _ballData.index0);
                 _optionData._indexID = i;
-                _optionData._mlebelPrice = temMLevel;
-                _optionData._mlebelBtntext = temMbtn;
+                _optionData._mlebelPrice = worth;
+                _optionData._mlebelBtntext = cost;
                 _optionData._mPromotionLevel = 0;
                 _optionData.isNeedGery = false;
                 _optionData.isLock = true;
                 _optionData.IsUpgrades = false;
                 jobj.Add("_indexID", i);
-                jobj.Add("_mlebelPrice", temMLevel.ToString());
-                jobj.Add("_mlebelBtntext", temMbtn.ToString());
+                jobj.Add("_mlebelPrice", worth.ToString());
+                jobj.Add("_mlebelBtntext", cost.ToString());
                 jobj.Add("_mPromotionLevel", _optionData._mPromotionLevel);
                 jobj.Add("isNeedGery", _optionData.isNeedGery);
                 jobj.Add("isLock", _optionData.isLock);
@@ -482,8 +482,8 @@ public class DBManager : MonoBehaviour
 
                 CurrentBallData _balldata;
                 _balldata = new CurrentBallData();
-                _balldata.CostBase = temMbtn;
-                _balldata.WorthBase = temMLevel;
+                _balldata.CostBase = cost;
+                _balldata.WorthBase = worth;
                 _balldata._indexID = i;
                 GameDataUtils._currentBallDatas.Add(_balldata);
             }
@@ -573,14 +573,14 @@ public class DBManager : MonoBehaviour
                 _optionData = new OptionData();
                 WorldBallData _ballData = inWorldData[i];
                 float temDataBase = _ballData.DataMin;
-                BigInteger temMbtn = GameDataUtils.getBigInteger((int)_ballData.CostBase, _ballData.index0);
+                BigInteger cost = GameDataUtils.getBigInteger((int)_ballData.CostBase, _ballData.index0);
 
                 _optionData._indexID = i;
                 _optionData._mStrID = _ballData.Name;
                 _optionData._mlebelData = _ballData.TextData;
                 _optionData._mPartData = temDataBase;
                 _optionData._munitStr = _ballData.UnitStr;
-                _optionData._mlebelBtntext = temMbtn;
+                _optionData._mlebelBtntext = cost;
                 _optionData._mPromotionLevel = 0;
                 _optionData.isNeedGery = true;
                 _optionData.isLock = false;
@@ -667,16 +667,16 @@ public class DBManager : MonoBehaviour
             JsonArray shopArray = jObj.GetJsonArray("Shop");
             JsonArray boostArray = jObj.GetJsonArray("Boost");
             JsonArray dashArray = jObj.GetJsonArray("Dashboard");
-            JsonObject accelerateLst = jObj.GetJsonObject("accelerate");
+            JsonObject accelerateJson = jObj.GetJsonObject("accelerate");
             JsonObject AchievementsUnit = jObj.GetJsonObject("AchievementsUnit");
 
             GameDataUtils._accelerate = new accelerate
             {
-                _MaxClick = int.Parse(accelerateLst.GetString("MaxClick")),
-                _PressLimitMultiple = float.Parse(accelerateLst.GetString("PressLimitMultiple"), CultureInfo.InvariantCulture),
-                _CrushLimitMultiple = float.Parse(accelerateLst.GetString("CrushLimitMultiple"), CultureInfo.InvariantCulture),
-                _ReduceTime = float.Parse(accelerateLst.GetString("ReduceTime"), CultureInfo.InvariantCulture),
-                _MaxKeepTime = float.Parse(accelerateLst.GetString("MaxKeepTime"), CultureInfo.InvariantCulture)
+                _MaxClick = int.Parse(accelerateJson.GetString("MaxClick")),
+                _PressLimitMultiple = float.Parse(accelerateJson.GetString("PressLimitMultiple"), CultureInfo.InvariantCulture),
+                _CrushLimitMultiple = float.Parse(accelerateJson.GetString("CrushLimitMultiple"), CultureInfo.InvariantCulture),
+                _ReduceTime = float.Parse(accelerateJson.GetString("ReduceTime"), CultureInfo.InvariantCulture),
+                _MaxKeepTime = float.Parse(accelerateJson.GetString("MaxKeepTime"), CultureInfo.InvariantCulture)
             };
 
             for (int i = 0; i < setArray.Count; i++)
@@ -938,16 +938,16 @@ public class DBManager : MonoBehaviour
         else
         {
             JsonArray jarr = new JsonArray();
-            string[] sss = new string[] { "Curshed", "TapAndBreak", "GatherIncome", "LifeTimeCash", "TimeInApp", "BoostTime" };
+            string[] achievementIds = new string[] { "Curshed", "TapAndBreak", "GatherIncome", "LifeTimeCash", "TimeInApp", "BoostTime" };
 
-            for (int i = 0; i < sss.Length; i++)
+            for (int i = 0; i < achievementIds.Length; i++)
             {
                 JsonObject jobj = new JsonObject();
                 CurrentAchievementData data;
                 data = new CurrentAchievementData();
                 AchievementOptionData optionData;
                 optionData = new AchievementOptionData();
-                string temStrID = sss[i];
+                string temStrID = achievementIds[i];
                 data._StrID = temStrID;
                 data._mLevel = 0;
                 data._reworldNum = GameDataUtils._worldAchievementsDatas[temStrID].ReworldNum[0];
@@ -974,17 +974,17 @@ public class DBManager : MonoBehaviour
     {
         WorldAchievementsData _achiementData;
         _achiementData = new WorldAchievementsData();
-        int[] temreWorld = new int[jarr.Count];
-        string[] temtar = new string[jarr.Count];
+        int[] rewards = new int[jarr.Count];
+        string[] targets = new string[jarr.Count];
 
         for (int i = 0; i < jarr.Count; i++)
         {
             JsonObject jobj = jarr[i] as JsonObject;
-            temreWorld[i] = jobj.GetInt("Reward");
-            temtar[i] = jobj.GetString("Target");
+            rewards[i] = jobj.GetInt("Reward");
+            targets[i] = jobj.GetString("Target");
         }
-        _achiementData.ReworldNum = temreWorld;
-        _achiementData.TargetNum = temtar;
+        _achiementData.ReworldNum = rewards;
+        _achiementData.TargetNum = targets;
         GameDataUtils._worldAchievementsDatas.Add(keyID, _achiementData);
     }
 
