@@ -103,7 +103,7 @@ public class UIBoostOptionItem : UIOptionItem
   public override void OnBtnClick()
   {
     base.OnBtnClick();
-    BigInteger bigInteger = GameController._instance.caculateUnLuckType();
+    BigInteger gold = GameController._instance.caculateUnLuckType();
 
     switch (_CurrentItem._mStrID)
     {
@@ -111,8 +111,8 @@ public class UIBoostOptionItem : UIOptionItem
         SDKSupervisorDemo.GADesignEvent("FashCash2h_Click");
         SDKSupervisorDemo._ins.ShowADS(2, 9, delegate
         {
-          bigInteger *= 7200;
-          GameController._instance.OpenUIGather(bigInteger);
+          gold *= 7200;
+          GameController._instance.OpenUIGather(gold);
           GameDataUtils.FastCashCD = 7200L;
           GameController._instance._mapRoot.LoopFastCashCD();
           CommonFlowEventMonitor._ins.DispatchDBEvent("UpdataBootScrollItem", null);
@@ -128,8 +128,8 @@ public class UIBoostOptionItem : UIOptionItem
         }
         SDKSupervisorDemo.GADesignEvent("FastCash_24h_Success");
         GameDataUtils._currentDiamond -= 50f;
-        bigInteger *= 86400;
-        GameController._instance.OpenUIGather(bigInteger);
+        gold *= 86400;
+        GameController._instance.OpenUIGather(gold);
         break;
       case "FastCash3D":
         SDKSupervisorDemo.GADesignEvent("FastCash_3day_Click");
@@ -140,8 +140,8 @@ public class UIBoostOptionItem : UIOptionItem
         }
         SDKSupervisorDemo.GADesignEvent("FastCash_3day_Success");
         GameDataUtils._currentDiamond -= 125f;
-        bigInteger *= 259200;
-        GameController._instance.OpenUIGather(bigInteger);
+        gold *= 259200;
+        GameController._instance.OpenUIGather(gold);
         break;
       case "FastCash7D":
         SDKSupervisorDemo.GADesignEvent("FastCash_7day_Click");
@@ -152,8 +152,8 @@ public class UIBoostOptionItem : UIOptionItem
         }
         SDKSupervisorDemo.GADesignEvent("FastCash_7day_Success");
         GameDataUtils._currentDiamond -= 200f;
-        bigInteger *= 604800;
-        GameController._instance.OpenUIGather(bigInteger);
+        gold *= 604800;
+        GameController._instance.OpenUIGather(gold);
         break;
       case "CashX2":
         SDKSupervisorDemo.GADesignEvent("x2Cash_Click");
