@@ -92,9 +92,9 @@ public class UIOptionItem : BaseCell<OptionData>
     GameController._instance.AddEventTrigger(_btn.transform, EventTriggerType.PointerExit, OnItemPointExit);
   }
 
-  protected virtual void ItemAddEventTrigger(Callback<BaseEventData> fun1)
+  protected virtual void ItemAddEventTrigger(Callback<BaseEventData> onPointerDown)
   {
-    GameController._instance.AddEventTrigger(_btn.transform, EventTriggerType.PointerDown, fun1);
+    GameController._instance.AddEventTrigger(_btn.transform, EventTriggerType.PointerDown, onPointerDown);
   }
 
   protected virtual void OnItemPointDown(BaseEventData data)
