@@ -669,7 +669,7 @@ public class MapRoot : MonoBehaviour
         }
 
         GameController._instance.mLogicScheduler.UnSchedule("WaitForOneSecond");
-        if (!GameDataUtils._PartsOptionData[indexItemID].isMAX && !JudgeBallPrice(indexItemID) && vedioTimer == 0)
+        if (!GameDataUtils._PartsOptionData[indexItemID].isMAX && !JudgePartPrice(indexItemID) && vedioTimer == 0)
         {
             if (cEventObj.partIndex != -1)
             {
@@ -689,7 +689,7 @@ public class MapRoot : MonoBehaviour
     }
 
     /* 判断是否可以升级插件*/
-    public bool JudgeBallPrice(int indexItemID)
+    public bool JudgePartPrice(int indexItemID)
     {
         OptionData _option = GameDataUtils._PartsOptionData[indexItemID];
         CurrentPartData curr = GameDataUtils._currentPartDatas[indexItemID];
@@ -707,7 +707,7 @@ public class MapRoot : MonoBehaviour
     {
         if (cEventObj.partIndex != -1)
         {
-            if (JudgeBallPrice(cEventObj.partIndex))
+            if (JudgePartPrice(cEventObj.partIndex))
             {
                 CommonFlowEventMonitor._ins.DispatchDBEvent("DeleteAppointBallData", cEventObj);
                 CommonFlowEventMonitor._ins.DispatchDBEvent("UpdataPatrsScrollItem");
@@ -729,7 +729,7 @@ public class MapRoot : MonoBehaviour
         {
             case "OutputEfficiency": //提升产量DONE
             {
-                if (!ForbiddenUpdateBuffInfo())
+                if (!AllowUpdateBuffInfo())
                 {
                     break;
                 }
@@ -740,7 +740,7 @@ public class MapRoot : MonoBehaviour
 
             case "PressSpeed": //提升速度DONE
             {
-                if (!ForbiddenUpdateBuffInfo())
+                if (!AllowUpdateBuffInfo())
                 {
                     break;
                 }
@@ -755,7 +755,7 @@ public class MapRoot : MonoBehaviour
 
             case "CrusherSpeed": //提升速度DONE
             {
-                if (!ForbiddenUpdateBuffInfo())
+                if (!AllowUpdateBuffInfo())
                 {
                     break;
                 }
@@ -770,7 +770,7 @@ public class MapRoot : MonoBehaviour
                 {
                     float CrushDevX = GameDataUtils.teenthClipPosData._mPartData;
                     CrushDevX += GameDataUtils._worldPartsDatas[GameDataUtils._worldPartsDatas.Count - 2].Inter;
-                    if (!ForbiddenUpdateBuffInfo())
+                    if (!AllowUpdateBuffInfo())
                     {
                         _dPlateing._DPlateingDivisionPoint = CrushDevX + 0.3f;
                     }
@@ -1510,7 +1510,7 @@ public class MapRoot : MonoBehaviour
         }
     }
 
-    public bool ForbiddenUpdateBuffInfo()
+    public bool AllowUpdateBuffInfo()
     {
         if (GameDataUtils._AllBuffsList[3].duration > 0)
         {
