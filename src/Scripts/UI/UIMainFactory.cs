@@ -416,7 +416,7 @@ public class UIMainFactory : BaseView
                 dashWindow2.SetActive(true);
                 dashWindow1.SetActive(false);
             }
-            needleTransform.localRotation = Quaternion.Euler(new Vector3(0, 0, needleAngleArrays[(int)_AllBuffsList[2].mlevel]));
+            needleTransform.localRotation = Quaternion.Euler(new Vector3(0, 0, needleAngleArrays[_AllBuffsList[2].mlevel]));
             mutipleDashText.text = GetUnitLanguageStr("PRICE") + "x" + _AllBuffsList[2].Multi;
             timeDashText.text = GameController._instance._mapRoot.timeTextBuffADS;
             needleAnim.Play("Needle");
@@ -427,7 +427,7 @@ public class UIMainFactory : BaseView
                 dashWindow2.SetActive(false);
                 needleAnim.Play("ui_Needle");
             }
-            needleTransform.localRotation = Quaternion.Euler(new Vector3(0, 0, needleAngleArrays[(int)_AllBuffsList[2].mlevel]));
+            needleTransform.localRotation = Quaternion.Euler(new Vector3(0, 0, needleAngleArrays[_AllBuffsList[2].mlevel]));
         }
 
     }
