@@ -852,8 +852,7 @@ public class UIMainFactory : BaseView
     public void GuidanceOpenVehicle(string str, CEventObj cobj)
     {
 
-        CircleGuidanceController ins = GameController._instance.OpenGuidanceUICtrl(_rectVehicle.transform.Find("Button_Settings").GetComponent<Image>());
-        ins.hasClick = () =>
+        GameController._instance.OpenGuidanceUICtrl(_rectVehicle.transform.Find("Button_Settings").GetComponent<Image>()).hasClick = () =>
         {
             SDKSupervisorDemo.GADesignEvent("Guide_Vehicle");
             GameController._instance.mLogicScheduler.Schedule(() =>
