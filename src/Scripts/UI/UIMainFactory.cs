@@ -950,7 +950,7 @@ public class UIMainFactory : BaseView
         allWeightStr.Clear();
         RandomContentText randomContentText;
         float AllWeight = 0;
-        float itemOff = 0;
+        float pickedWeight = 0;
         float countItemAllWeight = 0;
         float AppearBuffIndex = 0;
 
@@ -961,10 +961,10 @@ public class UIMainFactory : BaseView
             }
         }
 
-        itemOff = UnityEngine.Random.Range(0, AllWeight);
+        pickedWeight = UnityEngine.Random.Range(0, AllWeight);
         for (int i = 0; i < allWeightStr.Count; i++) {
             countItemAllWeight += _randomContentSP.AllWeight[allWeightStr[i]];
-            if (itemOff <= countItemAllWeight) {
+            if (pickedWeight <= countItemAllWeight) {
                 AppearBuffIndex = i + 12;//12是CurrencyIndex_13的值
                 randomIndex = i;
                 randomContentText = GetRandomtex(allWeightStr[i]);
