@@ -167,9 +167,9 @@ public class UI_SettingPlane : BaseView
         }
     }
 
-    private void SettingLanguage(SystemLanguage _language)
+    private void SettingLanguage(SystemLanguage language)
     {
-        SDKSupervisorDemo._ins._dBManager.ChooseLanguageFirst(_language);
+        SDKSupervisorDemo._ins._dBManager.ChooseLanguageFirst(language);
         SDKSupervisorDemo._ins._dBManager.LoadlanguageInfor();
     }
 
