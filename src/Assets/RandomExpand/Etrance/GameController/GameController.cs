@@ -206,7 +206,7 @@ public class GameController : MonoBehaviour
         else
         {
             mLogicScheduler.UnSchedule("mCheckOpenUIGuidedScoreState");
-            mLogicScheduler.Schedule(mCheckOpenUIGuidedScoreState, 120 - currentTime, "mCheckOpenUIGuidedScoreState");
+            mLogicScheduler.Schedule(mCheckOpenUIGuidedScoreState, 120 - secondsInGame, "mCheckOpenUIGuidedScoreState");
         }
     }
 
@@ -294,14 +294,14 @@ public class GameController : MonoBehaviour
 
     private bool isTwomine;
 
-    private int currentTime;
+    private int secondsInGame;
     private void LateUpdate()
     {
         if (Time.frameCount % 60 == 0)
         {
             GameDataUtils._achievementBuriedPoint._TimeInApp++;
-            currentTime++;
-            if (currentTime.Equals(120))
+            secondsInGame++;
+            if (secondsInGame.Equals(120))
             {
                 isTwomine = true;
             }
@@ -398,14 +398,14 @@ public class GameController : MonoBehaviour
         if (PlayerPrefs.GetString("GatherImdex").Equals(string.Empty) || PlayerPrefs.GetString("GatherImdex") == null)
             return;
         long nowTime = NowTimeIndex();
-        long tx= long.Parse(PlayerPrefs.GetString("GatherImdex"));
+        long savedTime= long.Parse(PlayerPrefs.GetString("GatherImdex"));
 
-        if(tx<=0)
+        if(savedTime<=0)
         {
             return;
         }
 
-        long timeD_value = nowTime - tx;
+        long timeD_value = nowTime - savedTime;
 
         GameDataUtils.timeD_value = timeD_value;
         _mapRoot.ReduceAllBuffTime();
@@ -434,8 +434,8 @@ public class GameController : MonoBehaviour
                     }
                 }
 
-                bool timeOut = getGold.Equals(new BigInteger(0));
-                if (timeOut == false)
+                bool noGold = getGold.Equals(new BigInteger(0));
+                if (noGold == false)
                 {
                     OpenUIGather(getGold,false);
                 }
