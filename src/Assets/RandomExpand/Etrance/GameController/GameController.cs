@@ -479,7 +479,6 @@ public class GameController : MonoBehaviour
     /// <returns></returns>
     private long NowTimeIndex()
     {
-        DateTime beginTime = DateTime.Now;
-        return TimeHelper.ConvertDateTimeInt(beginTime);
+        return TimeHelper.ConvertDateTimeInt(DateTime.Now);
     }
 }
