@@ -297,7 +297,7 @@ public class GameController : MonoBehaviour
     private int secondsInGame;
     private void LateUpdate()
     {
-        if (Time.frameCount % 60 == 0)
+        if (Time.frameCount % TimeHelper.GameIndex == 0)
         {
             GameDataUtils._achievementBuriedPoint._TimeInApp++;
             secondsInGame++;
