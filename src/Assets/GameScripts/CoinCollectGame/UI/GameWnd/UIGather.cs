@@ -95,16 +95,16 @@ public class UIGather : BaseView
     /// <returns></returns>
     private int CaculateUnluck()
     {
-        int cell = 0;
+        int count = 0;
         for (int i = 0; i < GameDataUtils._ballOptionData.Count; i++)
         {
             if (GameDataUtils._ballOptionData[i].IsUpgrades)
             {
-                cell++;
+                count++;
             }
 
         }
-        return cell;
+        return count;
     }
     /// <summary>
     /// 加载后面广告
@@ -312,15 +312,15 @@ public class UIGather : BaseView
             return;
         }
         _mGatherDoubleAnim.Play();
-        int flag = 0;
+        int adPlace = 0;
         if (_isCollect)
         {
-            flag = 6;
+            adPlace = 6;
             SDKSupervisorDemo.GADesignEvent("Gather_x2Click");
         }
         else
         {
-            flag = 7;
+            adPlace = 7;
             if (adsGatherMultiple == 1)
             {
                 SDKSupervisorDemo.GADesignEvent("OffLine_x5Click");
@@ -334,7 +334,7 @@ public class UIGather : BaseView
         }
 
 
-        SDKSupervisorDemo._ins.ShowADS(2, flag, () =>
+        SDKSupervisorDemo._ins.ShowADS(2, adPlace, () =>
         {
 
             if (_isCollect)
