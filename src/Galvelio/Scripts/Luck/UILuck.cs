@@ -25,7 +25,7 @@ public class UILuck : BaseView
     private RandomContentText _currentTex;
     private CEventObj cEvent;
     private BigInteger _money;
-    private int aplaceID;
+    private int randomEventID;
     private void Awake()
     {
         Title = transform.Find("Panel_Luck/Title").GetComponent<Text>();
@@ -83,7 +83,7 @@ public class UILuck : BaseView
 
     private void OnbuttonNo()
     {
-        SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_x8Click");
+        SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_x8Click");
         buttonNoAnim.Play();
         if (_currentTex.StrID.Equals("FreeMoney"))
         {
@@ -106,13 +106,13 @@ public class UILuck : BaseView
     /// </summary>
     private void OnbuttonADS()
     {
-        if(aplaceID == 3)
+        if(randomEventID == 3)
         {
-            SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_x5Click");
+            SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_x5Click");
         }
         else
         {
-            SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_Click");
+            SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_Click");
         }
         buttonADSAnim.Play();
         switch (_currentTex.StrID)
@@ -122,21 +122,21 @@ public class UILuck : BaseView
                 {
                     GameDataUtils._currentDiamond += GameDataUtils._randomContent.GemCount;
                     CommonFlowEventMonitor._ins.DispatchDBEvent("UpGentext", null);
-                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_Ads", "2");
+                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_Ads", "2");
                 });
                 break;
             case "4Multi":
                 SDKSupervisorDemo._ins.ShowADS(2,8, () =>
                 {
                     GameController._instance._mapRoot.AddDefineBuff("4Multi");
-                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_Ads", "2");
+                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_Ads", "2");
                 });
                 break;
             case "8Multi":
                 SDKSupervisorDemo._ins.ShowADS(2,8, () =>
                 {
                     GameController._instance._mapRoot.AddDefineBuff("8Multi");
-                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_Ads", "2");
+                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_Ads", "2");
                 });
                 break;
             case "FreeMoney":
@@ -146,7 +146,7 @@ public class UILuck : BaseView
                     GameDataUtils._currentMoney += _money;
                     cEvent._Money = _money;
                     CommonFlowEventMonitor._ins.DispatchDBEvent("UpdateTextMoney", cEvent);
-                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_x5Click_Ads", "2");
+                    SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_x5Click_Ads", "2");
                     cEvent.GatherTypeAnim = 0;
                     CommonFlowEventMonitor._ins.DispatchDBEvent("ShowCoinAnimation", cEvent);
 
@@ -161,7 +161,7 @@ public class UILuck : BaseView
     {
         closeBtnAnim.Play();
         ReSetRandom();
-        SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_Close");
+        SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_Close");
         if (_currentTex.StrID.Equals("FreeMoney"))
         {
             GameDataUtils._currentMoney += _money;
@@ -237,22 +237,22 @@ public class UILuck : BaseView
         switch (tex.StrID)
         {
             case "FreeGem":
-                aplaceID = 1;
+                randomEventID = 1;
                 HideNoButton();
                 itemImage.sprite = PPTextureManage.getInstance().LoadAtlasSprite(iconpath, "gem");
                 break;
             case "4Multi":
-                aplaceID = 2;
+                randomEventID = 2;
                 HideNoButton();
                 itemImage.sprite = PPTextureManage.getInstance().LoadAtlasSprite(iconpath, "ICON_Multi_2");
                 break;
             case "8Multi":
-                aplaceID = 4;
+                randomEventID = 4;
                 HideNoButton();
                 itemImage.sprite = PPTextureManage.getInstance().LoadAtlasSprite(iconpath, "ICON_Multi_4");
                 break;
             case "FreeMoney":
-                aplaceID = 3;
+                randomEventID = 3;
                 showNoButton();
                 itemImage.sprite = null;
                 itemImage.color = Color.clear;
@@ -260,7 +260,7 @@ public class UILuck : BaseView
                 MoneyText.text = GameDataUtils.getUnitOnePointString(_money, 1);
                 break;
         }
-        SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_WindowsAppear");
+        SDKSupervisorDemo.GADesignEvent("RandomEvent" + randomEventID + "_WindowsAppear");
     }
 
     /// <summary>
